@@ -95,6 +95,49 @@ namespace Falcon4X52ProMFD
 		private System.Windows.Forms.Label label17;
 		private System.ComponentModel.Container components;
 		
+		public static String[] optionNames =
+		{
+			"None", "Heading", "Pitch", "Bank", "Altitude", "Indicated Airspeed", "Mach", "True Airspeed",
+			"Ground Speed", "Vertical Speed", "G Load", "Angle of Attack", "Sideslip", "Flight Path Angle",
+			"Air Track", "Drift", "Ground Track", "Wind Offset", "Total Fuel", "Internal Fuel", "External Fuel",
+			"Forward Fuel", "Aft Fuel", "Fuel Flow", "Endurance", "Fuel Range", "EPU Fuel", "RPM", "FTIT",
+			"Nozzle", "Oil Pressure", "Gear", "Nose Gear", "Left Gear", "Right Gear", "Speed Brake", "Chaff",
+			"Flares", "Chaff / Flares", "Pitch Trim", "Roll Trim", "Yaw Trim", "UFC TACAN", "AUX TACAN",
+			"Beacon Distance", "Beacon Bearing", "Desired Course", "Course Deviation", "Desired Heading",
+			"Heading Error", "Localizer Course", "ILS Horizontal", "ILS Vertical", "Airbase Distance",
+			"Airbase Bearing", "RWR Contacts", "Lethal Contacts", "Missiles", "Selected Contact",
+			"DED Line 1", "DED Line 2", "DED Line 3", "DED Line 4", "DED Line 5",
+			"PFL Line 1", "PFL Line 2", "PFL Line 3", "PFL Line 4", "PFL Line 5",
+			"Horizon Line 1", "Horizon Line 2", "Horizon Line 3", "Head Pitch", "Head Roll", "Head Yaw",
+			"Altitude (m)", "Airspeed (km/h)"
+		};
+		public static String[] optionLabels =
+		{
+			"", "HDG", "PITCH", "BANK", "ALT", "KIAS", "MACH", "KTAS", "GS", "VVI", "G", "AOA", "BETA", "FPA",
+			"TRK", "DRIFT", "GTRK", "WIND", "FUEL", "INT", "EXT", "FWD", "AFT", "FF", "ENDUR", "RANGE", "EPU",
+			"RPM", "FTIT", "NOZ", "OIL", "GEAR", "NOSE", "LEFT", "RIGHT", "SPDBRK", "CHAFF", "FLARE", "C/F",
+			"PTRIM", "RTRIM", "YTRIM", "TCN", "AUX", "DME", "BRG", "CRS", "CDI", "DH", "HDGERR", "LOC", "ILSH",
+			"ILSV", "BASE", "BSBRG", "RWR", "LETHAL", "MSL", "SEL", "", "", "", "", "", "", "", "", "", "",
+			"", "", "", "HEADP", "HEADR", "HEADY", "ALTM", "KMH"
+		};
+		static IntPtr[] optionLabelPointers = new IntPtr[optionCount];
+		public static String[] conditionNames =
+		{
+			"None", "Master Caution", "ALT", "Config", "ECM", "Fuel Low", "Oil", "Engine Fault", "Avionics",
+			"Flight Control System", "ECM Power", "RWR Target Selected", "RWR Lethal Threat", "Missile Launch",
+			"Afterburner", "Speed Brake Open", "Speed Brake > 1/3", "Speed Brake > 2/3", "Speed Brake Full",
+			"Gear Up", "Gear In Transit", "Gear Down", "AOA High", "AOA Low", "AOA On Speed", "Chaff <= 10",
+			"Chaff Out", "Flares <= 10", "Flares Out", "Fuel <= 1600", "Fuel <= 800", "Fuel Empty",
+			"KIAS < 350", "KIAS < 300", "KIAS < 250", "KIAS > 450", "KIAS > 500", "KIAS > 550",
+			"KIAS Outside 350-450"
+		};
+		Bitmap hrzn;
+		Graphics hrznGraphics;
+		SolidBrush skyBrush, groundBrush;
+		IntPtr saitekDeviceHandle = IntPtr.Zero;
+		System.Threading.Thread updateThread;
+		volatile bool running = false;
+		
 		
 		public Form1()
 		{
@@ -660,6 +703,545 @@ namespace Falcon4X52ProMFD
 			ret = (SByte*)ip.ToPointer();
 			
 			return(ret);
+		}
+
+		
+		public unsafe char* optionLabel( int index )
+		{
+			if( optionLabelPointers[index] == IntPtr.Zero )
+			{
+				optionLabelPointers[index] = System.Runtime.InteropServices.Marshal.StringToHGlobalUni( optionLabels[index] );
+			}
+			return (char*)optionLabelPointers[index].ToPointer();
+		}
+
+		
+		public int wrapDegrees( Single deg )
+		{
+			int d = (int)Math.Round( deg ) % 360;
+			return d < 0 ? d + 360 : d;
+		}
+
+		
+		public unsafe void mfdString( char* str, F4SharedMem.FlightData fd, Bitmap hrzn, int index, char* label )
+		{
+			String value = "";
+			int i, num;
+
+			if( index == 1 )
+			{
+				value = wrapDegrees( radToDeg( fd.yaw ) ).ToString();
+			}
+			else if( index == 2 )
+			{
+				value = radToDeg( fd.pitch ).ToString( "0" );
+			}
+			else if( index == 3 )
+			{
+				value = radToDeg( fd.roll ).ToString( "0" );
+			}
+			else if( index == 4 )
+			{
+				value = ( -fd.z ).ToString( "0" );
+			}
+			else if( index == 5 )
+			{
+				value = fd.kias.ToString( "0" );
+			}
+			else if( index == 6 )
+			{
+				value = fd.mach.ToString( "0.00" );
+			}
+			else if( index == 7 )
+			{
+				value = ( fd.vt * 0.5925f ).ToString( "0" );
+			}
+			else if( index == 8 )
+			{
+				value = ( vecLen( fd.xDot, fd.yDot ) * 0.5925f ).ToString( "0" );
+			}
+			else if( index == 9 )
+			{
+				value = ( -fd.zDot * 60 ).ToString( "0" );
+			}
+			else if( index == 10 )
+			{
+				value = fd.gs.ToString( "0.0" );
+			}
+			else if( index == 11 )
+			{
+				value = fd.alpha.ToString( "0.0" );
+			}
+			else if( index == 12 )
+			{
+				value = fd.beta.ToString( "0.0" );
+			}
+			else if( index == 13 )
+			{
+				value = radToDeg( fd.gamma ).ToString( "0.0" );
+			}
+			else if( index == 14 )
+			{
+				value = wrapDegrees( radToDeg( dirInAir( fd ) ) ).ToString();
+			}
+			else if( index == 15 )
+			{
+				value = radToDeg( radDist( fd.yaw, dirInAir( fd ) ) ).ToString( "0" );
+			}
+			else if( index == 16 )
+			{
+				value = wrapDegrees( radToDeg( (Single)Math.Atan2( fd.yDot, fd.xDot ) ) ).ToString();
+			}
+			else if( index == 17 )
+			{
+				value = radToDeg( fd.windOffset ).ToString( "0" );
+			}
+			else if( index == 18 )
+			{
+				value = fd.total.ToString( "0" );
+			}
+			else if( index == 19 )
+			{
+				value = fd.internalFuel.ToString( "0" );
+			}
+			else if( index == 20 )
+			{
+				value = fd.externalFuel.ToString( "0" );
+			}
+			else if( index == 21 )
+			{
+				value = fd.fwd.ToString( "0" );
+			}
+			else if( index == 22 )
+			{
+				value = fd.aft.ToString( "0" );
+			}
+			else if( index == 23 )
+			{
+				value = fd.fuelFlow.ToString( "0" );
+			}
+			else if( index == 24 )
+			{
+				if( fd.fuelFlow == 0 )
+				{
+					value = "--:--";
+				}
+				else
+				{
+					num = (int)( fd.total / fd.fuelFlow * 60 );
+					value = ( num / 60 ) + ":" + ( num % 60 ).ToString( "00" );
+				}
+			}
+			else if( index == 25 )
+			{
+				if( fd.fuelFlow == 0 )
+				{
+					value = "--";
+				}
+				else
+				{
+					value = ( vecLen( fd.xDot, fd.yDot ) * 0.5925f * fd.total / fd.fuelFlow ).ToString( "0" );
+				}
+			}
+			else if( index == 26 )
+			{
+				value = fd.epuFuel.ToString( "0" );
+			}
+			else if( index == 27 )
+			{
+				value = fd.rpm.ToString( "0" );
+			}
+			else if( index == 28 )
+			{
+				value = ( fd.ftit * 100 ).ToString( "0" );
+			}
+			else if( index == 29 )
+			{
+				value = ( fd.nozzlePos * 100 ).ToString( "0" );
+			}
+			else if( index == 30 )
+			{
+				value = fd.oilPressure.ToString( "0" );
+			}
+			else if( index == 31 )
+			{
+				if( checkCondition( fd, 19 ) )
+				{
+					value = "UP";
+				}
+				else if( checkCondition( fd, 20 ) )
+				{
+					value = "MOVING";
+				}
+				else
+				{
+					value = "DOWN";
+				}
+			}
+			else if( index == 32 )
+			{
+				value = ( fd.NoseGearPos * 100 ).ToString( "0" );
+			}
+			else if( index == 33 )
+			{
+				value = ( fd.LeftGearPos * 100 ).ToString( "0" );
+			}
+			else if( index == 34 )
+			{
+				value = ( fd.RightGearPos * 100 ).ToString( "0" );
+			}
+			else if( index == 35 )
+			{
+				value = ( fd.speedBrake * 100 ).ToString( "0" );
+			}
+			else if( index == 36 )
+			{
+				value = fd.ChaffCount.ToString( "0" );
+			}
+			else if( index == 37 )
+			{
+				value = fd.FlareCount.ToString( "0" );
+			}
+			else if( index == 38 )
+			{
+				value = fd.ChaffCount.ToString( "0" ) + "/" + fd.FlareCount.ToString( "0" );
+			}
+			else if( index == 39 )
+			{
+				value = fd.TrimPitch.ToString( "0.00" );
+			}
+			else if( index == 40 )
+			{
+				value = fd.TrimRoll.ToString( "0.00" );
+			}
+			else if( index == 41 )
+			{
+				value = fd.TrimYaw.ToString( "0.00" );
+			}
+			else if( index == 42 )
+			{
+				value = fd.UFCTChan.ToString();
+			}
+			else if( index == 43 )
+			{
+				value = fd.AUXTChan.ToString();
+			}
+			else if( index == 44 )
+			{
+				value = fd.distanceToBeacon.ToString( "0.0" );
+			}
+			else if( index == 45 )
+			{
+				value = fd.bearingToBeacon.ToString( "0" );
+			}
+			else if( index == 46 )
+			{
+				value = fd.desiredCourse.ToString( "0" );
+			}
+			else if( index == 47 )
+			{
+				value = fd.courseDeviation.ToString( "0.0" );
+			}
+			else if( index == 48 )
+			{
+				value = fd.desiredHeading.ToString( "0" );
+			}
+			else if( index == 49 )
+			{
+				value = degDist( fd.currentHeading, fd.desiredHeading ).ToString( "0" );
+			}
+			else if( index == 50 )
+			{
+				value = fd.localizerCourse.ToString( "0" );
+			}
+			else if( index == 51 )
+			{
+				value = fd.AdiIlsHorPos.ToString( "0.00" );
+			}
+			else if( index == 52 )
+			{
+				value = fd.AdiIlsVerPos.ToString( "0.00" );
+			}
+			else if( index == 53 )
+			{
+				value = ( vecLen( fd.airbaseX - fd.x, fd.airbaseY - fd.y ) / 6076 ).ToString( "0.0" );
+			}
+			else if( index == 54 )
+			{
+				value = wrapDegrees( radToDeg( (Single)Math.Atan2( fd.airbaseY - fd.y, fd.airbaseX - fd.x ) ) ).ToString();
+			}
+			else if( index == 55 )
+			{
+				value = fd.RwrObjectCount.ToString();
+			}
+			else if( index == 56 || index == 57 )
+			{
+				num = 0;
+				for( i = 0; i < fd.RwrObjectCount; i++ )
+				{
+					if( index == 56 ? fd.lethality[i] >= 1 : fd.missileActivity[i] != 0 )
+					{
+						num++;
+					}
+				}
+				value = num.ToString();
+			}
+			else if( index == 58 )
+			{
+				for( i = 0; i < fd.RwrObjectCount; i++ )
+				{
+					if( fd.selected[i] != 0 )
+					{
+						value = wrapDegrees( radToDeg( fd.bearing[i] ) ).ToString();
+						break;
+					}
+				}
+			}
+			else if( index >= 59 && index <= 63 )
+			{
+				value = fd.DEDLines[index - 59];
+			}
+			else if( index >= 64 && index <= 68 )
+			{
+				value = fd.PFLLines[index - 64];
+			}
+			else if( index >= 69 && index <= 71 )
+			{
+				for( i = 0; i < 16; i++ )
+				{
+					value += hrzn.GetPixel( i, index - 69 ).GetBrightness() < 0.5f ? "#" : " ";
+				}
+			}
+			else if( index == 72 )
+			{
+				value = radToDeg( fd.headPitch ).ToString( "0" );
+			}
+			else if( index == 73 )
+			{
+				value = radToDeg( fd.headRoll ).ToString( "0" );
+			}
+			else if( index == 74 )
+			{
+				value = radToDeg( fd.headYaw ).ToString( "0" );
+			}
+			else if( index == 75 )
+			{
+				value = ( -fd.z * 0.3048f ).ToString( "0" );
+			}
+			else if( index == 76 )
+			{
+				value = ( fd.kias * 1.852f ).ToString( "0" );
+			}
+
+			String line = new String( label );
+			if( value.Length > 0 )
+			{
+				line = line.PadRight( Math.Max( 0, 16 - value.Length ) ) + value;
+			}
+			if( line.Length > 16 )
+			{
+				line = line.Substring( 0, 16 );
+			}
+			for( i = 0; i < line.Length; i++ )
+			{
+				str[i] = line[i];
+			}
+			str[i] = '\0';
+		}
+
+		
+		public void CleanupDrawGdi()
+		{
+			if( hrznGraphics != null )
+			{
+				hrznGraphics.Dispose();
+				skyBrush.Dispose();
+				groundBrush.Dispose();
+				hrzn.Dispose();
+				hrznGraphics = null;
+			}
+		}
+
+		
+		public unsafe void saveSettings( SByte* fileName )
+		{
+			System.IO.StreamWriter file = new System.IO.StreamWriter( new String( fileName ) );
+			file.WriteLine( falconType.SelectedIndex );
+			file.WriteLine( mfdSleep() );
+			file.WriteLine( mfdPageCount() );
+			foreach( SaitekPage page in mfdPages )
+			{
+				file.WriteLine( page.mfd1 + " " + page.mfd2 + " " + page.mfd3 );
+				file.WriteLine( new String( page.mfd1pre ) );
+				file.WriteLine( new String( page.mfd2pre ) );
+				file.WriteLine( new String( page.mfd3pre ) );
+			}
+			foreach( SaitekLight light in lights )
+			{
+				String[] colors = { light.default_color, light.color1, light.color2, light.color3, light.color4, light.color5, light.color6, light.color7, light.color8, light.color9 };
+				int[] conds = { 0, light.cond1, light.cond2, light.cond3, light.cond4, light.cond5, light.cond6, light.cond7, light.cond8, light.cond9 };
+				int[] blinks = { light.default_blink, light.blink1, light.blink2, light.blink3, light.blink4, light.blink5, light.blink6, light.blink7, light.blink8, light.blink9 };
+				String line = "";
+				for( int i = 0; i < colors.Length; i++ )
+				{
+					int color = 0;
+					while( color < 4 && lightColor( color, light.index2 < 0, true ) != colors[i] )
+					{
+						color++;
+					}
+					line += ( i > 0 ? conds[i] + " " : "" ) + color + " " + blinks[i] + " ";
+				}
+				file.WriteLine( line.Trim() );
+			}
+			file.Close();
+		}
+
+		
+		public unsafe void loadSettings( SByte* fileName )
+		{
+			String name = new String( fileName );
+			if( !System.IO.File.Exists( name ) )
+			{
+				return;
+			}
+			String[] lines = System.IO.File.ReadAllLines( name );
+			int n = 0;
+			falconType.SelectedIndex = int.Parse( lines[n++] );
+			mfdFreq.SelectedIndex = mfdSleepIndex( int.Parse( lines[n++] ) );
+			int count = int.Parse( lines[n++] );
+			foreach( SaitekPage page in mfdPages )
+			{
+				String[] m = lines[n++].Split( ' ' );
+				page.set( int.Parse( m[0] ), int.Parse( m[1] ), int.Parse( m[2] ), lines[n++], lines[n++], lines[n++] );
+			}
+			foreach( SaitekLight light in lights )
+			{
+				int[] v = Array.ConvertAll( lines[n++].Split( ' ' ), int.Parse );
+				bool isBool = light.index2 < 0;
+				light.set
+				(
+					lightColor( v[0], isBool, true ), v[1],
+					v[2], lightColor( v[3], isBool, true ), v[4],
+					v[5], lightColor( v[6], isBool, true ), v[7],
+					v[8], lightColor( v[9], isBool, true ), v[10],
+					v[11], lightColor( v[12], isBool, true ), v[13],
+					v[14], lightColor( v[15], isBool, true ), v[16],
+					v[17], lightColor( v[18], isBool, true ), v[19],
+					v[20], lightColor( v[21], isBool, true ), v[22],
+					v[23], lightColor( v[24], isBool, true ), v[25],
+					v[26], lightColor( v[27], isBool, true ), v[28]
+				);
+			}
+			pageCount.SelectedIndex = count - 1;
+			pageNum.SelectedIndex = 0;
+			pageNum_SelectedIndexChanged( this, EventArgs.Empty );
+			ledName.SelectedIndex = 0;
+			ledName_SelectedIndexChanged( this, EventArgs.Empty );
+		}
+
+		
+		public void updateSaitekDevices()
+		{
+			if( !saitekInitialized )
+			{
+				saitekInitialized = ( Globals.DirectOutput_Initialize( "Falcon4X52ProMFD" ) == 0 );
+				if( saitekInitialized )
+				{
+					Globals.DirectOutput_RegisterDeviceChangeCallback( Globals.deviceChange, IntPtr.Zero );
+				}
+			}
+			IntPtr chosen = saitekDeviceHandle;
+			Globals.saitekDevices.Clear();
+			if( saitekInitialized )
+			{
+				Globals.DirectOutput_Enumerate( Globals.enumerate, IntPtr.Zero );
+			}
+			saitekDevice.Items.Clear();
+			for( int i = 0; i < Globals.saitekDevices.Count; i++ )
+			{
+				saitekDevice.Items.Add( "X52 Pro " + ( i + 1 ) );
+			}
+			int sel = Globals.saitekDevices.IndexOf( chosen );
+			if( sel < 0 && Globals.saitekDevices.Count > 0 )
+			{
+				sel = 0;
+			}
+			saitekDevice.SelectedIndex = sel;
+		}
+
+		
+		unsafe void updateLoop( F4SharedMem.Reader reader, IntPtr device, int pages, int sleep )
+		{
+			char* line = stackalloc char[17];
+			bool val1, val2;
+
+			for( int currSleep = 0; running; currSleep += 125 )
+			{
+				F4SharedMem.FlightData fd = reader.IsFalconRunning ? reader.GetCurrentData() : null;
+				String status = ( fd == null ? "Waiting for Falcon..." : "Running" );
+				BeginInvoke( (MethodInvoker)delegate
+				{
+					if( running )
+					{
+						statusLabel.Text = status;
+					}
+				} );
+
+				if( fd != null )
+				{
+					foreach( SaitekLight light in lights )
+					{
+						if( light.default_color == "unchanged" )
+						{
+							continue;
+						}
+						int[] conds = { light.cond1, light.cond2, light.cond3, light.cond4, light.cond5, light.cond6, light.cond7, light.cond8, light.cond9 };
+						String[] colors = { light.color1, light.color2, light.color3, light.color4, light.color5, light.color6, light.color7, light.color8, light.color9 };
+						int[] blinks = { light.blink1, light.blink2, light.blink3, light.blink4, light.blink5, light.blink6, light.blink7, light.blink8, light.blink9 };
+						String color = light.default_color;
+						int blink = light.default_blink;
+						for( int i = 0; i < conds.Length; i++ )
+						{
+							if( conds[i] > 0 && checkCondition( fd, conds[i] ) && colors[i] != "unchanged" )
+							{
+								color = colors[i];
+								blink = blinks[i];
+								break;
+							}
+						}
+						setLightValues( light, color, blink, currSleep, &val1, &val2 );
+						for( uint page = 0; page < pages; page++ )
+						{
+							Globals.DirectOutput_SetLed( device, page, (uint)light.index1, val1 ? 1u : 0u );
+							if( light.index2 >= 0 )
+							{
+								Globals.DirectOutput_SetLed( device, page, (uint)light.index2, val2 ? 1u : 0u );
+							}
+						}
+					}
+
+					if( currSleep % sleep == 0 )
+					{
+						hrznGraphics.ResetTransform();
+						hrznGraphics.FillRectangle( skyBrush, 0, 0, 16, 3 );
+						hrznGraphics.TranslateTransform( 8, 1.5f + radToDeg( fd.pitch ) / 10 );
+						hrznGraphics.RotateTransform( -radToDeg( fd.roll ) );
+						hrznGraphics.FillRectangle( groundBrush, -32, 0, 64, 32 );
+
+						for( uint page = 0; page < pages; page++ )
+						{
+							SaitekPage p = mfdPages[page];
+							mfdString( line, fd, hrzn, p.mfd1, p.mfd1pre );
+							Globals.DirectOutput_SetString( device, page, 0, (uint)new String( line ).Length, line );
+							mfdString( line, fd, hrzn, p.mfd2, p.mfd2pre );
+							Globals.DirectOutput_SetString( device, page, 1, (uint)new String( line ).Length, line );
+							mfdString( line, fd, hrzn, p.mfd3, p.mfd3pre );
+							Globals.DirectOutput_SetString( device, page, 2, (uint)new String( line ).Length, line );
+						}
+					}
+				}
+				System.Threading.Thread.Sleep( 125 );
+			}
 		}
 
 		protected override void Dispose(bool disposing)
@@ -1860,6 +2442,128 @@ namespace Falcon4X52ProMFD
 		void saitekDevice_DropDown(object sender, System.EventArgs e)
 		{
 			updateSaitekDevices();
+		}
+		
+		
+		unsafe void Form1_Load(object sender, System.EventArgs e)
+		{
+			falconType.SelectedIndex = 0;
+			mfdFreq.SelectedIndex = mfdSleepIndex( 500 );
+			for( int i = 1; i <= mfdPages.Length; i++ )
+			{
+				pageCount.Items.Add( i.ToString() );
+			}
+			foreach( ComboBox box in new ComboBox[] { mfd1, mfd2, mfd3 } )
+			{
+				box.Items.AddRange( optionNames );
+			}
+			foreach( ComboBox box in new ComboBox[] { cond1, cond2, cond3, cond4, cond5, cond6, cond7, cond8, cond9 } )
+			{
+				box.Items.AddRange( conditionNames );
+			}
+			for( int i = 0; i < mfdPages.Length; i++ )
+			{
+				mfdPages[i] = new SaitekPage( defaultMfd1, defaultMfd2, defaultMfd3, optionLabels[defaultMfd1], optionLabels[defaultMfd2], optionLabels[defaultMfd3] );
+			}
+			lights[0] = new SaitekLight( 0, -1 );
+			lights[1] = new SaitekLight( 1, 2 );
+			lights[2] = new SaitekLight( 3, 4 );
+			lights[3] = new SaitekLight( 15, 16 );
+			lights[4] = new SaitekLight( 5, 6 );
+			lights[5] = new SaitekLight( 7, 8 );
+			lights[6] = new SaitekLight( 17, 18 );
+			lights[7] = new SaitekLight( 9, 10 );
+			lights[8] = new SaitekLight( 11, 12 );
+			lights[9] = new SaitekLight( 13, 14 );
+			lights[10] = new SaitekLight( 19, -1 );
+			pageCount.SelectedIndex = 0;
+			ledName.SelectedIndex = 0;
+			statusLabel.Text = "Stopped";
+
+			hrzn = new Bitmap( 16, 3 );
+			hrznGraphics = Graphics.FromImage( hrzn );
+			skyBrush = new SolidBrush( Color.White );
+			groundBrush = new SolidBrush( Color.Black );
+
+			updateSaitekDevicesDelegate = new UpdateSaitekDevicesHandler( updateSaitekDevices );
+			updateSaitekDevices();
+			loadSettings( stringToCharArray( "settings.cfg" ) );
+		}
+		
+		
+		unsafe void Form1_FormClosing(object sender, FormClosingEventArgs e)
+		{
+			if( running )
+			{
+				startButton_Click( sender, e );
+			}
+			if( autoSave )
+			{
+				saveSettings( stringToCharArray( "settings.cfg" ) );
+			}
+			if( saitekInitialized )
+			{
+				Globals.DirectOutput_Deinitialize();
+				saitekInitialized = false;
+			}
+		}
+		
+		
+		void pageCount_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			int sel = Math.Min( Math.Max( pageNum.SelectedIndex, 0 ), mfdPageCount() - 1 );
+			pageNum.Items.Clear();
+			for( int i = 1; i <= mfdPageCount(); i++ )
+			{
+				pageNum.Items.Add( "Page " + i );
+			}
+			pageNum.SelectedIndex = sel;
+		}
+		
+		
+		void saitekDevice_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			if( saitekDevice.SelectedIndex >= 0 )
+			{
+				saitekDeviceHandle = Globals.saitekDevices[saitekDevice.SelectedIndex];
+			}
+			else
+			{
+				saitekDeviceHandle = IntPtr.Zero;
+			}
+		}
+		
+		
+		void startButton_Click(object sender, System.EventArgs e)
+		{
+			if( running )
+			{
+				running = false;
+				updateThread.Join();
+				startButton.Text = "Start";
+				statusLabel.Text = "Stopped";
+			}
+			else if( saitekDeviceHandle == IntPtr.Zero )
+			{
+				statusLabel.Text = "No Saitek device selected";
+			}
+			else
+			{
+				F4SharedMem.Reader reader = new F4SharedMem.Reader( falconFormat() );
+				IntPtr device = saitekDeviceHandle;
+				int pages = mfdPageCount();
+				int sleep = mfdSleep();
+				for( uint page = 0; page < pages; page++ )
+				{
+					Globals.DirectOutput_AddPage( device, page, "Page " + ( page + 1 ), page == 0 ? 1u : 0u );
+				}
+				running = true;
+				startButton.Text = "Stop";
+				statusLabel.Text = "Waiting for Falcon...";
+				updateThread = new System.Threading.Thread( delegate() { updateLoop( reader, device, pages, sleep ); } );
+				updateThread.IsBackground = true;
+				updateThread.Start();
+			}
 		}
 		
 		
