@@ -1063,6 +1063,15 @@ namespace Falcon4X52ProMFD
 		}
 
 		
+		// A light's default (at 0) and its 9 rules (1 to 9) as arrays.
+		void ledRules( SaitekLight light, out int[] conds, out String[] colors, out int[] blinks )
+		{
+			conds = new int[] { 0, light.cond1, light.cond2, light.cond3, light.cond4, light.cond5, light.cond6, light.cond7, light.cond8, light.cond9 };
+			colors = new String[] { light.default_color, light.color1, light.color2, light.color3, light.color4, light.color5, light.color6, light.color7, light.color8, light.color9 };
+			blinks = new int[] { light.default_blink, light.blink1, light.blink2, light.blink3, light.blink4, light.blink5, light.blink6, light.blink7, light.blink8, light.blink9 };
+		}
+
+		
 		public unsafe void saveSettings( SByte* fileName )
 		{
 			System.IO.StreamWriter file = new System.IO.StreamWriter( new String( fileName ) );
@@ -1078,9 +1087,9 @@ namespace Falcon4X52ProMFD
 			}
 			foreach( SaitekLight light in lights )
 			{
-				String[] colors = { light.default_color, light.color1, light.color2, light.color3, light.color4, light.color5, light.color6, light.color7, light.color8, light.color9 };
-				int[] conds = { 0, light.cond1, light.cond2, light.cond3, light.cond4, light.cond5, light.cond6, light.cond7, light.cond8, light.cond9 };
-				int[] blinks = { light.default_blink, light.blink1, light.blink2, light.blink3, light.blink4, light.blink5, light.blink6, light.blink7, light.blink8, light.blink9 };
+				int[] conds, blinks;
+				String[] colors;
+				ledRules( light, out conds, out colors, out blinks );
 				String line = "";
 				for( int i = 0; i < colors.Length; i++ )
 				{
@@ -1195,12 +1204,12 @@ namespace Falcon4X52ProMFD
 						{
 							continue;
 						}
-						int[] conds = { light.cond1, light.cond2, light.cond3, light.cond4, light.cond5, light.cond6, light.cond7, light.cond8, light.cond9 };
-						String[] colors = { light.color1, light.color2, light.color3, light.color4, light.color5, light.color6, light.color7, light.color8, light.color9 };
-						int[] blinks = { light.blink1, light.blink2, light.blink3, light.blink4, light.blink5, light.blink6, light.blink7, light.blink8, light.blink9 };
-						String color = light.default_color;
-						int blink = light.default_blink;
-						for( int i = 0; i < conds.Length; i++ )
+						int[] conds, blinks;
+						String[] colors;
+						ledRules( light, out conds, out colors, out blinks );
+						String color = colors[0];
+						int blink = blinks[0];
+						for( int i = 1; i < conds.Length; i++ )
 						{
 							if( conds[i] > 0 && checkCondition( fd, conds[i] ) && colors[i] != "unchanged" )
 							{
