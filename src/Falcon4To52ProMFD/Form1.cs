@@ -2420,8 +2420,7 @@ namespace Falcon4X52ProMFD
 			SaveFileDialog sfd = new SaveFileDialog();
 			sfd.Filter = "Config files (*.cfg)|*.cfg|All Files (*.*)|*.*";
 			sfd.FileName = "settings.cfg";
-			sfd.ShowDialog();
-			if( sfd.FileName.Length > 0 )
+			if( sfd.ShowDialog() == DialogResult.OK && sfd.FileName.Length > 0 )
 			{
 				IntPtr ip = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(sfd.FileName);
 				saveSettings( (SByte*)ip.ToPointer() );

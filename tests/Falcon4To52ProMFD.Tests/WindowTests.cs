@@ -114,6 +114,25 @@ public class WindowTests
 		again.form.loadSettings( again.form.stringToCharArray( "missing.cfg" ) );
 		Assert.Equal( 3, again.Box( "falconType" ).SelectedIndex );
 		Assert.Equal( 59, Form1.mfdPages[1].mfd3 );
+
+		// "Save Settings..." cancelled writes nothing.
+		File.Delete( Path.Combine( w.folder, "settings.cfg" ) );
+		Timer cancel = new Timer();
+		cancel.Tick += delegate
+		{
+			foreach( Form dialog in Application.OpenForms )
+			{
+				if( dialog.Modal )
+				{
+					dialog.Close();
+					break;
+				}
+			}
+		};
+		cancel.Start();
+		again.Get<Button>( "saveButton" ).PerformClick();
+		cancel.Stop();
+		Assert.False( File.Exists( Path.Combine( w.folder, "settings.cfg" ) ) );
 		again.Close();
 	}
 
