@@ -245,12 +245,9 @@ namespace Falcon4X52ProMFD
 		
 		public unsafe void mfdString( char* str, F4SharedMem.FlightData fd, Bitmap hrzn, int index, String labelStr )
 		{
-			char* label;
-			
 			IntPtr ip = System.Runtime.InteropServices.Marshal.StringToHGlobalUni(labelStr);
-			label = (char*)ip.ToPointer();
 			
-			mfdString( str, fd, hrzn, index, label );
+			mfdString( str, fd, hrzn, index, (char*)ip.ToPointer() );
 
 			System.Runtime.InteropServices.Marshal.FreeHGlobal(ip);
 		}
@@ -697,12 +694,7 @@ namespace Falcon4X52ProMFD
 		
 		public unsafe SByte* stringToCharArray( String str )
 		{
-			SByte* ret;
-			
-			IntPtr ip = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(str);
-			ret = (SByte*)ip.ToPointer();
-			
-			return(ret);
+			return (SByte*)System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(str).ToPointer();
 		}
 
 		

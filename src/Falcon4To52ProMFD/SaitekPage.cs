@@ -18,14 +18,8 @@ public class SaitekPage
         mfd2 = index2;
         mfd3 = index3;
 
-        System.IntPtr e,t,x;
-        x = System.Runtime.InteropServices.Marshal.StringToHGlobalUni( lbl1 );
-        mfd1pre = (char*)(x.ToPointer());
-
-        t = System.Runtime.InteropServices.Marshal.StringToHGlobalUni( lbl2 );
-        mfd2pre = (char*)(t.ToPointer());
-
-        e = System.Runtime.InteropServices.Marshal.StringToHGlobalUni( lbl3 );
-        mfd3pre = (char*)(e.ToPointer());
+        mfd1pre = (char*)System.Runtime.InteropServices.Marshal.StringToHGlobalUni( lbl1 ).ToPointer();
+        mfd2pre = (char*)System.Runtime.InteropServices.Marshal.StringToHGlobalUni( lbl2 ).ToPointer();
+        mfd3pre = (char*)System.Runtime.InteropServices.Marshal.StringToHGlobalUni( lbl3 ).ToPointer();
     }
 }
