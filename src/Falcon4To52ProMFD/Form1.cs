@@ -349,8 +349,6 @@ namespace Falcon4X52ProMFD
 		
 		public bool checkCondition( F4SharedMem.FlightData fd, int index )
 		{
-			int i, num;
-
 			if( index == 0 )
 			{
 				return false;
@@ -397,7 +395,7 @@ namespace Falcon4X52ProMFD
 			}
 			else if( index == 11 )
 			{
-				for( i=0, num=fd.RwrObjectCount; i < num; i++ )
+				for( int i = 0; i < fd.RwrObjectCount; i++ )
 				{
 					if( fd.selected[i] != 0 )
 					{
@@ -408,7 +406,7 @@ namespace Falcon4X52ProMFD
 			}
 			else if( index == 12 )
 			{
-				for( i=0, num=fd.RwrObjectCount; i < num; i++ )
+				for( int i = 0; i < fd.RwrObjectCount; i++ )
 				{
 					if( fd.lethality[i] >= 1 )
 					{
@@ -423,7 +421,7 @@ namespace Falcon4X52ProMFD
 				{
 					return true;
 				}
-				for( i=0, num=fd.RwrObjectCount; i < num; i++ )
+				for( int i = 0; i < fd.RwrObjectCount; i++ )
 				{
 					if( fd.missileActivity[i] != 0 )
 					{
@@ -434,35 +432,35 @@ namespace Falcon4X52ProMFD
 			}
 			else if( index == 14 )
 			{
-				return (fd.nozzlePos > 0.2f ? 1 : 0) != 0;
+				return fd.nozzlePos > 0.2f;
 			}
 			else if( index == 15 )
 			{
-				return (fd.speedBrake > 0.01f ? 1 : 0) != 0;
+				return fd.speedBrake > 0.01f;
 			}
 			else if( index == 16 )
 			{
-				return (fd.speedBrake > 0.333f ? 1 : 0) != 0;
+				return fd.speedBrake > 0.333f;
 			}
 			else if( index == 17 )
 			{
-				return (fd.speedBrake > 0.667f ? 1 : 0) != 0;
+				return fd.speedBrake > 0.667f;
 			}
 			else if( index == 18 )
 			{
-				return (fd.speedBrake > 0.99f ? 1 : 0) != 0;
+				return fd.speedBrake > 0.99f;
 			}
 			else if( index == 19 )
 			{
-				return (fd.gearPos < 0.01f ? 1 : 0) != 0;
+				return fd.gearPos < 0.01f;
 			}
 			else if( index == 20 )
 			{
-				return (fd.gearPos >= 0.01f && fd.gearPos <= 0.99f ? 1 : 0) != 0;
+				return fd.gearPos >= 0.01f && fd.gearPos <= 0.99f;
 			}
 			else if( index == 21 )
 			{
-				return (fd.gearPos > 0.99f ? 1 : 0) != 0;
+				return fd.gearPos > 0.99f;
 			}
 			else if( index == 22 )
 			{
@@ -478,59 +476,59 @@ namespace Falcon4X52ProMFD
 			}
 			else if( index == 25 )
 			{
-				return (fd.ChaffCount <= 10.5f ? 1 : 0) != 0;
+				return fd.ChaffCount <= 10.5f;
 			}
 			else if( index == 26 )
 			{
-				return (fd.ChaffCount < 0.5f ? 1 : 0) != 0;
+				return fd.ChaffCount < 0.5f;
 			}
 			else if( index == 27 )
 			{
-				return (fd.FlareCount <= 10.5f ? 1 : 0) != 0;
+				return fd.FlareCount <= 10.5f;
 			}
 			else if( index == 28 )
 			{
-				return (fd.FlareCount < 0.5f ? 1 : 0) != 0;
+				return fd.FlareCount < 0.5f;
 			}
 			else if( index == 29 )
 			{
-				return (fd.total <= 1600.5f ? 1 : 0) != 0;
+				return fd.total <= 1600.5f;
 			}
 			else if( index == 30 )
 			{
-				return (fd.total <= 800.5f ? 1 : 0) != 0;
+				return fd.total <= 800.5f;
 			}
 			else if( index == 31 )
 			{
-				return (fd.total < 0.5f ? 1 : 0) != 0;
+				return fd.total < 0.5f;
 			}
 			else if( index == 32 )
 			{
-				return (fd.kias < 350.0f ? 1 : 0) != 0;
+				return fd.kias < 350.0f;
 			}
 			else if( index == 33 )
 			{
-				return (fd.kias < 300.0f ? 1 : 0) != 0;
+				return fd.kias < 300.0f;
 			}
 			else if( index == 34 )
 			{
-				return (fd.kias < 250.0f ? 1 : 0) != 0;
+				return fd.kias < 250.0f;
 			}
 			else if( index == 35 )
 			{
-				return (fd.kias > 450.0f ? 1 : 0) != 0;
+				return fd.kias > 450.0f;
 			}
 			else if( index == 36 )
 			{
-				return (fd.kias > 500.0f ? 1 : 0) != 0;
+				return fd.kias > 500.0f;
 			}
 			else if( index == 37 )
 			{
-				return (fd.kias > 550.0f ? 1 : 0) != 0;
+				return fd.kias > 550.0f;
 			}
 			else if( index == 38 )
 			{
-				return (fd.kias < 350.0f || fd.kias > 450.0f ? 1 : 0) != 0;
+				return fd.kias < 350.0f || fd.kias > 450.0f;
 			}
 			else
 			{
