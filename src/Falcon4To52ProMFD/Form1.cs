@@ -253,21 +253,21 @@ namespace Falcon4X52ProMFD
 		}
 
 		
-		public unsafe Single radToDeg( Single rad )
+		public Single radToDeg( Single rad )
 		{
 			return (Single)(rad * (360 / (2 * Math.PI)));
 		}
 
 		
-		public unsafe Single degToRad( Single deg )
+		public Single degToRad( Single deg )
 		{
 			return (Single) (deg * 2 * Math.PI / 360);
 		}
 
 		
-		public unsafe Single radDist( Single rad1, Single rad2 )
+		public Single radDist( Single rad1, Single rad2 )
 		{
-			Single dist = (Single)(rad1 - rad2);
+			Single dist = rad1 - rad2;
 			if( dist < 0 )
 			{
 				dist = dist * -1;
@@ -284,9 +284,9 @@ namespace Falcon4X52ProMFD
 		}
 
 		
-		public unsafe Single degDist( Single deg1, Single deg2 )
+		public Single degDist( Single deg1, Single deg2 )
 		{
-			Single dist = (Single)(deg1 - deg2);
+			Single dist = deg1 - deg2;
 			if( dist < 0 )
 			{
 				dist = dist * -1;
@@ -297,19 +297,19 @@ namespace Falcon4X52ProMFD
 			}
 			if( dist > 180 )
 			{
-				dist = (Single)(360 - dist);
+				dist = 360 - dist;
 			}
 			return dist;
 		}
 
 		
-		public unsafe Single vecLen( Single x, Single y )
+		public Single vecLen( Single x, Single y )
 		{
 			return (Single) Math.Sqrt( y * y + x * x );
 		}
 
 		
-		public unsafe Single dirInAir( F4SharedMem.FlightData fd )
+		public Single dirInAir( F4SharedMem.FlightData fd )
 		{
 			if( Math.Cos(fd.gamma) != 0 )
 			{
@@ -2211,21 +2211,21 @@ namespace Falcon4X52ProMFD
 		
 		unsafe void mfd1_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			mfd1pre.Text = (new string( optionLabel( mfd1.SelectedIndex ) ));
+			mfd1pre.Text = new string( optionLabel( mfd1.SelectedIndex ) );
 			updatePage();
 		}
 		
 		
 		unsafe void mfd2_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			mfd2pre.Text = (new string( optionLabel( mfd2.SelectedIndex ) ));
+			mfd2pre.Text = new string( optionLabel( mfd2.SelectedIndex ) );
 			updatePage();
 		}
 		
 		
 		unsafe void mfd3_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			mfd3pre.Text = (new string( optionLabel( mfd3.SelectedIndex ) ));
+			mfd3pre.Text = new string( optionLabel( mfd3.SelectedIndex ) );
 			updatePage();
 		}
 		
