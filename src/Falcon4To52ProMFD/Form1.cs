@@ -2392,12 +2392,12 @@ namespace Falcon4X52ProMFD
 		unsafe void loadButton_Click(object sender, System.EventArgs e)
 		{
 			String origDir = Environment.CurrentDirectory;
-			OpenFileDialog fd = new OpenFileDialog();
-			fd.Filter = "Config files (*.cfg)|*.cfg|All Files (*.*)|*.*";
-			fd.ShowDialog();
-			if( fd.FileName.Length > 0 )
+			OpenFileDialog ofd = new OpenFileDialog();
+			ofd.Filter = "Config files (*.cfg)|*.cfg|All Files (*.*)|*.*";
+			ofd.ShowDialog();
+			if( ofd.FileName.Length > 0 )
 			{
-				IntPtr ip = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(fd.FileName);
+				IntPtr ip = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(ofd.FileName);
 				loadSettings( (SByte*)ip.ToPointer() );
 			}
 			Environment.CurrentDirectory = origDir;
